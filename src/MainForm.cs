@@ -1,0 +1,50 @@
+using Newtonsoft.Json;
+using PdfSharp.Drawing;
+using System;
+using System.Windows.Forms;
+
+namespace printer
+{
+    public partial class MainForm : Form
+    {
+        public MainForm()
+        {
+            this.windowDisplay();
+            InitializeComponent();
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        { 
+             PrintService.StartListener();
+        }
+
+        private void windowDisplay()
+        {
+            this.WindowState = FormWindowState.Minimized; //窗口最小化
+            this.ShowInTaskbar = false;//任务栏不显示
+        }
+
+        private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+
+        }
+
+        private void exitSystem(object sender, EventArgs e)
+        {
+            PrintService.StopListener();
+            System.Windows.Forms.Application.Exit();
+        }
+
+        private void showForm(object sender, EventArgs e)
+        {
+            ManagerForm mf = new ManagerForm();
+            mf.Show();  
+        }
+
+        private void ToolStripMenuItem3_Click(object sender, EventArgs e)
+        {
+            AboutSystemForm asf = new AboutSystemForm();
+            asf.ShowDialog(); 
+        }
+    }
+}
