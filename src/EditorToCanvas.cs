@@ -24,9 +24,9 @@ namespace printer
             printDocument.DocumentName = temple.info.name;
             printDocument.PrinterSettings.PrintFileName = temple.info.name;
             int pageCount = temple.info.pagecount;
-            // Captured by the handler and never reset, so a second Print on the same document
-            // starts past the last page.
             int pageNum = 0;
+            // 每次打印（预览后再打印）从第一页开始
+            printDocument.BeginPrint += delegate { pageNum = 0; };
             printDocument.PrintPage += delegate (object sender, PrintPageEventArgs e)
             {
                 // 以英寸为单位

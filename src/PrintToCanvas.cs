@@ -30,6 +30,7 @@ namespace printer
             // Print call raises PrintPage for every page in order.
             int listIndex = 0;
             int listPageNum = 1;
+            printDocument.BeginPrint += delegate { listIndex = 0; listPageNum = 1; };
             PaperSize pageSize = new PaperSize("Custom Size", 0, 0);
             // Template sizes are in millimetres. PaperSize wants hundredths of an inch, so a 210
             // mm width becomes 210 * 0.03937 * 100 ≈ 827.
@@ -136,6 +137,7 @@ namespace printer
             // Built once with pageNum 1. Only the "pagenum" entry changes from page to page
             // afterwards.
             Dictionary<string,string> argsdict = PrintTempletDocument.PretreatmentArgsElement(temple, datasource, pageCount, pageNum);
+            printDocument.BeginPrint += delegate { pageNum = 1; };
             printDocument.PrintPage += delegate (object sender, PrintPageEventArgs e)
             {
                 argsdict.Remove("pagenum");

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using printer.assistant;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 
@@ -68,6 +67,8 @@ namespace printer
             for(int i = 0; i < pageCount; i ++)
             {
                 PdfPage page = printDocument.AddPage();
+                argsdict.Remove("pagenum");
+                argsdict.Add("pagenum", pageNum.ToString());
                 if (PrintConstant.横向打印.Equals(temple.direction))
                 {
                     page.Orientation = PdfSharp.PageOrientation.Landscape;

@@ -1,0 +1,77 @@
+using System.Drawing;
+using Xunit;
+
+namespace printer.Tests
+{
+    public class PreviewFormTests
+    {
+        [Fact]
+        public void PreviewShowsTheFilledPages()
+        {
+            PreviewForm form = new PreviewForm();
+            form.Priview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
+
+            Assert.Equal(2, TestData.PreviewPages(form.Document).Length);
+        }
+
+        [Fact]
+        public void ListPreviewShowsEveryRecord()
+        {
+            PreviewForm form = new PreviewForm();
+            form.ListPriview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
+
+            Assert.Equal(3, TestData.PreviewPages(form.Document).Length);
+        }
+
+        [Fact]
+        public void EditorDocumentPreviewsItsPages()
+        {
+            PreviewForm form = new PreviewForm();
+            form.Priview(TestData.Request("editor", TestData.Editor, null), new Authority());
+
+            Assert.Equal(2, TestData.PreviewPages(form.Document).Length);
+        }
+
+        [Fact]
+        public void PrintingAgainAfterPreviewRepeatsThePages()
+        {
+            PreviewForm print = new PreviewForm();
+            print.Priview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
+            PreviewForm list = new PreviewForm();
+            list.ListPriview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
+            PreviewForm editor = new PreviewForm();
+            editor.Priview(TestData.Request("editor", TestData.Editor, null), new Authority());
+
+            foreach (PreviewForm form in new[] { print, list, editor })
+            {
+                int pages = TestData.PreviewPages(form.Document).Length;
+                Assert.Equal(pages, TestData.PreviewPages(form.Document).Length);
+            }
+        }
+
+        [Fact]
+        public void WatermarkOnlyWithoutLicence()
+        {
+            Assert.True(HasInkAtOrigin(false));
+            Assert.False(HasInkAtOrigin(true));
+        }
+
+        private static bool HasInkAtOrigin(bool nomark)
+        {
+            System.Drawing.Printing.PrintDocument document = new System.Drawing.Printing.PrintDocument();
+            PrintToCanvas.PrintDocumentContent(document, PrintJson.converTempletJson(TestData.Templet), PrintJson.converDatasourceJson(TestData.Datasource), nomark);
+            Bitmap page = new Bitmap(TestData.PreviewPages(document)[0].Image);
+            for (int x = 0; x < page.Width / 4; x++)
+            {
+                for (int y = 0; y < page.Height / 20; y++)
+                {
+                    if (page.GetPixel(x, y).GetBrightness() < 0.9f)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}
