@@ -199,7 +199,7 @@ namespace printer
         /**
         * 处理列表数据
         */
-        private static Dictionary<string, string>[] PretreatmentRowDataElement(Dictionary<string, string> datasource, string key)
+        internal static Dictionary<string, string>[] PretreatmentRowDataElement(Dictionary<string, string> datasource, string key)
         {
             // On a missing key or bad JSON an empty array is returned, so callers can read
             // rows.Length without a null check.

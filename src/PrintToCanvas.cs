@@ -52,6 +52,14 @@ namespace printer
                 // The page count stored for this record in the first pass decides when the shared
                 // counters move on to the next record.
                 int pageCount = Convert.ToInt32(datasource[listIndex]["_peach_gloat_pagecount"]);
+                // 列表绑定当前记录的数据
+                foreach (PElement element in temple.children)
+                {
+                    if (PrintConstant.列表元素.Equals(element.cls) && !string.IsNullOrEmpty(element.rowdata))
+                    {
+                        element.rows = PrintTempletDocument.PretreatmentRowDataElement(datasource[listIndex], element.rowdata);
+                    }
+                }
                 // The argument dictionary is rebuilt on every page, because each page can belong
                 // to a different record with its own page count.
                 Dictionary<string, string> argsdict = PrintTempletDocument.PretreatmentArgsElement(temple, datasource[listIndex], pageCount, listPageNum);

@@ -24,6 +24,20 @@ namespace printer.Tests
         }
 
         [Fact]
+        public void ListPagesShowEachRecordsOwnRows()
+        {
+            PrintTemplet templet = PrintJson.converTempletJson(TestData.Templet);
+            System.Drawing.Printing.PrintDocument document = new System.Drawing.Printing.PrintDocument();
+            PrintToCanvas.ListPrintDocumentContent(document, templet, PrintJson.converDatasourceJsonArray(TestData.DatasourceArray), false);
+            System.Collections.Generic.List<int> rows = new System.Collections.Generic.List<int>();
+            document.PrintPage += delegate { rows.Add(templet.children[3].rows.Length); };
+
+            TestData.PreviewPages(document);
+
+            Assert.Equal(new[] { 1, 4, 4 }, rows);
+        }
+
+        [Fact]
         public void EditorDocumentPreviewsItsPages()
         {
             PreviewForm form = new PreviewForm();
