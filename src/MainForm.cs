@@ -32,6 +32,7 @@ namespace printer
         private void exitSystem(object sender, EventArgs e)
         {
             PrintService.StopListener();
+            this.notifyIcon1.Visible = false;//先隐藏托盘图标，否则Mono下进程退不出
             System.Windows.Forms.Application.Exit();
         }
 

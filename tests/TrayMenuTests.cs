@@ -69,6 +69,7 @@ namespace printer.Tests
 
             Assert.False(PrintService.IsRuning());
             Assert.False(Answers(PrintService.GetPort()));
+            Assert.False(Field<NotifyIcon>(mainForm, "notifyIcon1").Visible);
         }
 
         [Fact]
