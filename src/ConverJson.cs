@@ -28,7 +28,7 @@ namespace printer
             try
             {
                 if (json.ContainsKey(field))
-                    return float.Parse(json[field].ToString());
+                    return (float)json[field];
                 else
                     return def;
             }

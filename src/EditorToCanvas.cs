@@ -47,6 +47,7 @@ namespace printer
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                             Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(tem.color), weight);
                             e.Graphics.DrawLine(pen, ax1, ay1, ax2, ay2);
+                            pen.Dispose();
                         }
                         else if (EditorConstant.矩形框渲染.Equals(tem.cls))
                         {
@@ -58,6 +59,7 @@ namespace printer
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                             Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(tem.color), weight);
                             e.Graphics.DrawRectangles(pen, new RectangleF[] {new RectangleF(ax1, ay1, width, height) });
+                            pen.Dispose();
                         }
                         else if (EditorConstant.椭圆框渲染.Equals(tem.cls))
                         {
@@ -71,6 +73,7 @@ namespace printer
                             // pageX/pageY are the centre and width/height radii, so the box is
                             // twice each: radius 10 at centre 50 spans 40..60.
                             e.Graphics.DrawEllipse(pen, new RectangleF(ax1 - width, ay1 - height, width * 2, height * 2));
+                            pen.Dispose();
                         }
                         else if (EditorConstant.椭圆渲染.Equals(tem.cls))
                         {
@@ -97,6 +100,8 @@ namespace printer
                             Font font = new Font(tem.font, size, style);        //字体属性和大小的创建
                             PointF point = new PointF(ax1, ay1);
                             e.Graphics.DrawString(tem.code, font, brush, point);
+                            brush.Dispose();
+                            font.Dispose();
                         }
                         else if (EditorConstant.图片渲染.Equals(tem.cls))
                         {
@@ -105,8 +110,9 @@ namespace printer
                             float width = SwitchPtToInchUnit(tem.width, temple.info.canvasdpi);
                             float height = SwitchPtToInchUnit(tem.height, temple.info.canvasdpi);
                             Image image = ConverBase64Image(tem.code);
-                            // Image is decoded for every page it appears on and never disposed.
+                            // Image is decoded for every page it appears on.
                             e.Graphics.DrawImage(image, ax1, ay1, width, height);
+                            image.Dispose();
                         }
                     }
                 }
@@ -118,6 +124,8 @@ namespace printer
                     PointF point = new PointF(0f, 0f);
                     // Drawn last at the page origin so it overlays element content.
                     e.Graphics.DrawString("Peach-Editor提供技术支持", font, brush, point);
+                    brush.Dispose();
+                    font.Dispose();
                 }
                 // 更新页码
                 pageNum++;
@@ -147,7 +155,7 @@ namespace printer
             }
             // 未知纸张类型
             PaperSize size = new PaperSize("Custom Size", 0, 0);
-            // PaperSize is in hundredths of an inch: 210 mm → 210 × 0.03937 × 10 ≈ 83, not 827.
+            // PaperSize is in hundredths of an inch: 210 mm → 210 × 0.03937 × 100 ≈ 827.
             size.Width = SwitchMToInchUnit(paper.width);
             size.Height = SwitchMToInchUnit(paper.height);
             printDocument.DefaultPageSettings.PaperSize = size;
@@ -208,15 +216,13 @@ namespace printer
             // both decode.
             Regex regex = new Regex("^[\\w/\\:.-]+;base64,");
             byte[] bytd = Convert.FromBase64String(regex.Replace(base64, string.Empty));
-            using (MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length))
-            {
-                // Overwrites the same bytes at position 0, leaving position at the end; FromStream
-                // reads from the stream's data regardless.
-                ms.Write(bytd, 0, bytd.Length);
-                // GDI+ generally needs the stream kept open for an image's lifetime; it is
-                // disposed here on return.
-                return Image.FromStream(ms, true);
-            }
+            MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length);
+            // Overwrites the same bytes at position 0, leaving position at the end; FromStream
+            // reads from the stream's data regardless.
+            ms.Write(bytd, 0, bytd.Length);
+            // GDI+ needs the stream kept open for the image's lifetime, so it is not closed
+            // here; disposing the image is enough.
+            return Image.FromStream(ms, true);
         }
         /// <summary>
         /// 转为英寸单位
@@ -246,7 +252,7 @@ namespace printer
         private static int SwitchMToInchUnit(float value)
         {
             // Rounds to whole hundredths of an inch (Convert.ToInt32 uses banker's rounding).
-            return Convert.ToInt32(value * 0.03937f * 10);
+            return Convert.ToInt32(value * 0.03937f * 100);
         }
     }
 }

@@ -2,6 +2,7 @@ using PdfSharp.Fonts;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace printer
 {
@@ -11,7 +12,9 @@ namespace printer
         {
             for (int i = 0; i < WinFont.FontFamilies.Count; i++)
             {
-                if (WinFont.FontFamilies[i].Name.Equals(faceName, StringComparison.OrdinalIgnoreCase))
+                // faceName 是 ResolveTypeface 给出的常规、粗体、斜体或粗斜体名
+                WinFont font = WinFont.FontFamilies[i];
+                if (new[] { font.Name, font.BDName, font.IName, font.BIName }.Contains(faceName, StringComparer.OrdinalIgnoreCase))
                 {
                     return File.ReadAllBytes(WinFont.FontFamilyFile[faceName]);
                 }
@@ -58,8 +61,8 @@ namespace printer
             {"KaiTi","c:/windows/Fonts/simkai.TTF"},
             {"arial","c:/windows/Fonts/arial.TTF"},
             {"arialbd","c:/windows/Fonts/arialbd.TTF"},
-            {"arialbi","c:/windows/Fonts/arialdi.TTF"},
-            {"ariali","c:/windows/Fonts/arialdi.TTF"}
+            {"arialbi","c:/windows/Fonts/arialbi.TTF"},
+            {"ariali","c:/windows/Fonts/ariali.TTF"}
         };
 
         internal static void loadWindowFonts() {

@@ -126,9 +126,10 @@ namespace printer
                 }
                 return elements.ToArray();
             }
-            catch(Exception)
+            catch(Exception e)
             {
-                return new PElement[0];
+                // 有元素转换失败时报错，不静默打印空白模版
+                throw new PrintException("模版元素错误:" + e.Message);
             }
         }
 
@@ -140,7 +141,7 @@ namespace printer
         private static PListElementCol[] getListCols(JToken json)
         {
             // JObject.FromObject throws on a token that is not an object, which the caller's catch
-            // then turns into an empty element list.
+            // then reports as a template error.
             if (((JObject)JObject.FromObject(json)).ContainsKey("cols"))
             {
                 List<JToken> array = json["cols"].ToList();

@@ -107,7 +107,8 @@ namespace printer
             else if (PrintConstant.变量类别.Equals(item.type))
             {
 
-                value = argsdict[item.text];
+                // 缺少的变量打印为空
+                value = argsdict.TryGetValue(item.text, out value) ? value : "";
             }
             else
             {

@@ -32,6 +32,7 @@ namespace printer
             // weight is used as pen width in the current page unit with no scaling.
             Pen pen = new Pen(ColorTranslator.FromHtml(color), weight);
             graphics.DrawLine(pen, ax1, ay1, ax2 , ay2);
+            pen.Dispose();
         }
         /// <summary>
         /// 绘制矩形
@@ -47,6 +48,7 @@ namespace printer
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             Pen pen = new Pen(ColorTranslator.FromHtml(color), weight);
             graphics.DrawRectangle(pen, ax1, ay1, width, height);    //空心矩形
+            pen.Dispose();
         }
         /// <summary>
         /// 绘制椭圆
@@ -64,6 +66,7 @@ namespace printer
             // Here ax1/ay1 is the top-left corner of the bounding box, unlike EditorToCanvas's
             // centre-and-radius ellipses.
             graphics.DrawEllipse(pen, ax1, ay1, width, height);    //空心椭圆形
+            pen.Dispose();
         }
         /// <summary>
         /// 绘制图片
@@ -77,6 +80,7 @@ namespace printer
         {
             Image image = ConverBase64Image(code);
             graphics.DrawImage(image, ax1, ay1, width, height);
+            image.Dispose();
         }
         /// <summary>
         /// 绘制条形码
@@ -92,6 +96,7 @@ namespace printer
             // stretch slightly.
             Image image = ConverbarcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
             graphics.DrawImage(image, ax1, ay1, width, height);
+            image.Dispose();
         }
         /// <summary>
         /// 绘制二维码
@@ -107,6 +112,7 @@ namespace printer
             // stretched into the box.
             Image image = ConverQrcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
             graphics.DrawImage(image, ax1, ay1, width, height);
+            image.Dispose();
         }
         /// <summary>
         /// 绘制文本
@@ -136,6 +142,9 @@ namespace printer
             format.FormatFlags = StringFormatFlags.LineLimit;
 
             graphics.DrawString(text, font1, brush, rectangleF, format);
+            brush.Dispose();
+            font1.Dispose();
+            format.Dispose();
         }
         /// <summary>
         /// 绘制文本
@@ -152,6 +161,8 @@ namespace printer
             // Size passed straight to Font in points; no tenths conversion as in EditorToCanvas.
             Font font1 = new Font(font, size);        //字体属性和大小的创建
             graphics.DrawString(text, font1, brush, ax1, ay1);
+            brush.Dispose();
+            font1.Dispose();
         }
         /// <summary>
         /// 转FontStyle
@@ -241,11 +252,10 @@ namespace printer
             // before decoding.
             Regex regex = new Regex("^[\\w/\\:.-]+;base64,");
             byte[] bytd = Convert.FromBase64String(regex.Replace(base64, string.Empty));
-            using (MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length))
-            {
-                ms.Write(bytd, 0, bytd.Length);
-                return System.Drawing.Image.FromStream(ms, true);
-            }
+            // 图片在整个生命周期内都要读取这个流，所以不关闭它，释放图片即可
+            MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length);
+            ms.Write(bytd, 0, bytd.Length);
+            return System.Drawing.Image.FromStream(ms, true);
         }
         /// <summary>
         /// 通过文本反向转为条形码图片

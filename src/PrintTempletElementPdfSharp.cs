@@ -149,6 +149,8 @@ namespace printer
             using (MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length))
             {
                 ms.Write(bytes, 0, bytes.Length);
+                // XImage 从流的当前位置读取
+                ms.Position = 0;
                 return XImage.FromStream(ms);
             }
         }
@@ -167,6 +169,7 @@ namespace printer
             Bitmap bp = barcodeWriter.Write(code);
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
             bp.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
+            bp.Dispose();
             return XImage.FromStream(ms);
         }
 
@@ -187,6 +190,7 @@ namespace printer
             Bitmap bp = barcodeWriter.Write(code);
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
             bp.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
+            bp.Dispose();
             return XImage.FromStream(ms); 
         }
     }

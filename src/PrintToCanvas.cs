@@ -98,12 +98,11 @@ namespace printer
                     {
                         pelement.DrawListElement(element, listPageNum, argsdict);
                     }
-                    // The watermark is drawn once per element inside the loop, not once per page.
-                    // A template with no children gets no watermark.
-                    if (!nomark)
-                    {
-                        pelement.DrawMarkElement();
-                    }
+                }
+                // 每页绘制一次授权水印
+                if (!nomark)
+                {
+                    pelement.DrawMarkElement();
                 }
                 listPageNum++;
                 // When a record's pages are used up, the page number resets to 1 and the next
@@ -179,10 +178,10 @@ namespace printer
                     {
                         pelement.DrawListElement(element, pageNum, argsdict);
                     }
-                    if (!nomark)
-                    {
-                        pelement.DrawMarkElement();
-                    }
+                }
+                if (!nomark)
+                {
+                    pelement.DrawMarkElement();
                 }
                 pageNum++;
                 // The job ends after pageCount pages. If pageCount is 0, one page is still

@@ -114,10 +114,10 @@ namespace printer
                     {
                         pelement.DrawListElement(element, pageNum, argsdict);
                     }
-                    if (!nomark)
-                    {
-                        pelement.DrawMarkElement();                        
-                    }
+                }
+                if (!nomark)
+                {
+                    pelement.DrawMarkElement();                        
                 }
                 pageNum++;
             }

@@ -44,6 +44,9 @@ namespace printer.Tests
             form.Priview(TestData.Request("editor", TestData.Editor, null), new Authority());
 
             Assert.Equal(2, TestData.PreviewPages(form.Document).Length);
+            // 自定义纸张100x80mm，以百分之一英寸计
+            Assert.Equal(394, form.Document.DefaultPageSettings.PaperSize.Width);
+            Assert.Equal(315, form.Document.DefaultPageSettings.PaperSize.Height);
         }
 
         [Fact]
@@ -66,14 +69,16 @@ namespace printer.Tests
         [Fact]
         public void WatermarkOnlyWithoutLicence()
         {
-            Assert.True(HasInkAtOrigin(false));
-            Assert.False(HasInkAtOrigin(true));
+            Assert.True(HasInkAtOrigin(TestData.Templet, false));
+            Assert.False(HasInkAtOrigin(TestData.Templet, true));
+            // 没有元素的模版也有水印
+            Assert.True(HasInkAtOrigin(@"{""width"":100,""height"":80,""children"":[]}", false));
         }
 
-        private static bool HasInkAtOrigin(bool nomark)
+        private static bool HasInkAtOrigin(string templet, bool nomark)
         {
             System.Drawing.Printing.PrintDocument document = new System.Drawing.Printing.PrintDocument();
-            PrintToCanvas.PrintDocumentContent(document, PrintJson.converTempletJson(TestData.Templet), PrintJson.converDatasourceJson(TestData.Datasource), nomark);
+            PrintToCanvas.PrintDocumentContent(document, PrintJson.converTempletJson(templet), PrintJson.converDatasourceJson(TestData.Datasource), nomark);
             Bitmap page = new Bitmap(TestData.PreviewPages(document)[0].Image);
             for (int x = 0; x < page.Width / 4; x++)
             {

@@ -52,6 +52,36 @@ namespace printer.Tests
         }
 
         [Fact]
+        public void TempletNumbersAndBadElements()
+        {
+            // 小数点为逗号的系统上，字符串和数字的小数都按 JSON 的写法读
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                PrintTemplet templet = PrintJson.converTempletJson(@"{""children"":[{""cls"":""text"",""ax1"":""10.5"",""ax2"":20.5}]}");
+                Assert.Equal(10.5f, templet.children[0].ax1);
+                Assert.Equal(20.5f, templet.children[0].ax2);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            // 转换失败的元素报错，而不是得到空白模版
+            Assert.Throws<PrintException>(() => PrintJson.converTempletJson(TestData.Templet.Replace(@"""rowdata"":""items"",", @"""rowdata"":""items"",""rows"":[{""n"":{""x"":1}}],")));
+        }
+
+        [Fact]
+        public void BoldArialUsesItsOwnFontFile()
+        {
+            WinFont.loadWindowFonts();
+            PrintFontPdfsharpResolver resolver = new PrintFontPdfsharpResolver();
+
+            Assert.Equal(System.IO.File.ReadAllBytes("c:/windows/Fonts/arialbd.TTF"), resolver.GetFont(resolver.ResolveTypeface("arial", true, false).FaceName));
+        }
+
+        [Fact]
         public void LicenceCheckRefusesMissingAndGarbageLicences()
         {
             Authority none = PrintAuthorizeTool.CheckLicense(TestData.Request("print", TestData.Templet, null));

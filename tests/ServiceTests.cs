@@ -32,10 +32,23 @@ namespace printer.Tests
             var response = TestData.Post(port, "/printPDF", true, "template", TestData.Templet, "datasource", TestData.Datasource);
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            PdfDocument pdf = PdfReader.Open(response.Content.ReadAsStreamAsync().Result, PdfDocumentOpenMode.Import);
+            byte[] bytes = response.Content.ReadAsByteArrayAsync().Result;
+            PdfDocument pdf = PdfReader.Open(new MemoryStream(bytes), PdfDocumentOpenMode.Import);
             Assert.Equal(2, pdf.PageCount);
             Assert.Equal(100, pdf.Pages[0].Width.Millimeter, 1);
             Assert.Equal(80, pdf.Pages[0].Height.Millimeter, 1);
+            // 每页有自己的页码
+            string[] pages = TestData.PdfText(bytes).Split('\f');
+            Assert.Contains("你好 张三 1/2", pages[0]);
+            Assert.Contains("你好 张三 2/2", pages[1]);
+
+            // 没有元素的模版也有水印；图片元素能导出
+            foreach (string children in new[] { "", $"{{\"cls\":\"image\",\"code\":\"{TestData.Png}\",\"ax1\":5,\"ay1\":5,\"ax2\":10,\"ay2\":10}}" })
+            {
+                response = TestData.Post(port, "/printPDF", true, "template", $"{{\"width\":100,\"height\":80,\"children\":[{children}]}}");
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Contains("peach-printer", TestData.PdfText(response.Content.ReadAsByteArrayAsync().Result));
+            }
         }
 
         [Fact]

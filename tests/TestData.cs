@@ -31,8 +31,11 @@ namespace printer.Tests
         internal const string DatasourceArray = @"[{""name"":""甲"",""no"":""A1"",""items"":[{""n"":""a"",""q"":1}]},
             {""name"":""乙"",""no"":""B2"",""items"":[{""n"":""b"",""q"":2},{""n"":""c"",""q"":3},{""n"":""d"",""q"":4},{""n"":""e"",""q"":5}]}]";
 
-        // base64 gzip 的编辑器文档，两页
-        internal const string Editor = "H4sIAAAAAAACA32QQU7EIBSGrzJ5bl0AMRP1EK7HGBeEPqbEFkih0xmbJl7F/WxNPJCJ8RY+sHXEGHd8P/x8D0bw0mMH16sR4sEjLUD1IboWzlcwmCrWFHHGGGGNZltH4kvGJmJjtctNK9vcxCq1lLQ7GSpvKLpaU+DlFpXrbaqKVNwZHGh9N4JqQipG3EeYT970LUVspk3qsIVuiS4yKVdl5fvx+Pb69PH8kurBPKaQr9N435eH2LkH7FD9o+CF4ouW14tfr59/Yzhxnqdx6RvhTGvaZ/BzgsZYLN18cfNSXuJGnPR5W/yhF6U+ybWG6X76BJufXIjcAQAA";
+        // base64 gzip 的编辑器文档，自定义纸张100x80mm，两页
+        internal const string Editor = "H4sIAAAAAAACA32QwUrEMBCGX2UZrx6SIov6EJ5XxENIJ9tgm4Qm3aql4Kt436vgAwniWziT3boGxFu+P/nzTTJBUAF7uF5NkJ4C0gL0EJPv4HwFo61TQ5EUgqhBu20S4aWYCa0zPvec6nIPa+5o5XYq1sFSdLWmIKgtaj84blZc3FkcaX03gW4jFxM+JjievBk6isSRNtwRC90SXWTSvs7Kz/3+4/3l6/WN69E+cyjXPN7P5TH1/gF71P8oZKE40PJ20hePlwceT5znaT1/IpwZQ/sCfk/QWoelWy5uWcpL3FQnfd6u/tBXpZ7lxsB8P38DgDJePNoBAAA=";
+
+        // 2x2 的 PNG 图片
+        internal const string Png = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAD0lEQVR4nGNgYPgPRmAKABf2A/1+6zfzAAAAAElFTkSuQmCC";
 
         internal static int FreePort()
         {
@@ -66,6 +69,20 @@ namespace printer.Tests
         internal static PrintRequest Request(string type, string template, string datasource, string license = null)
         {
             return new PrintRequest { origin = "localhost", type = type, template = template, datasource = datasource, license = license };
+        }
+
+        /// <summary>
+        /// pdftotext 取出的 PDF 文字，每页以换页符结束
+        /// </summary>
+        internal static string PdfText(byte[] pdf)
+        {
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(file, pdf);
+            System.Diagnostics.Process process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", $"{file} -") { RedirectStandardOutput = true, UseShellExecute = false });
+            string text = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            System.IO.File.Delete(file);
+            return text;
         }
 
         /// <summary>
