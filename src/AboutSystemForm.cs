@@ -13,7 +13,7 @@ namespace printer
             this.infoLabel.Text = "版本：" + SystemConstant.Version + "\r\n"
                 + "QQ：" + SystemConstant.ContactQQ + "\r\n"
                 + "邮箱：" + SystemConstant.ContactEmail + "\r\n"
-                + "网站：" + SystemConstant.Websit;
+                + "网站：" + SystemConstant.Website;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace printer
             this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.服务管理ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.ToolStripMenuItem3 = new System.Windows.Forms.ToolStripMenuItem();
+            this.关于软件ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exit = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -37,7 +37,7 @@ namespace printer
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.服务管理ToolStripMenuItem,
-            this.ToolStripMenuItem3,
+            this.关于软件ToolStripMenuItem,
             this.exit});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(181, 92);
@@ -49,12 +49,12 @@ namespace printer
             this.服务管理ToolStripMenuItem.Text = "服务管理";
             this.服务管理ToolStripMenuItem.Click += new System.EventHandler(this.showForm);
             // 
-            // ToolStripMenuItem3
+            // 关于软件ToolStripMenuItem
             // 
-            this.ToolStripMenuItem3.Name = "ToolStripMenuItem3";
-            this.ToolStripMenuItem3.Size = new System.Drawing.Size(180, 22);
-            this.ToolStripMenuItem3.Text = "关于软件";
-            this.ToolStripMenuItem3.Click += new System.EventHandler(this.ToolStripMenuItem3_Click);
+            this.关于软件ToolStripMenuItem.Name = "关于软件ToolStripMenuItem";
+            this.关于软件ToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
+            this.关于软件ToolStripMenuItem.Text = "关于软件";
+            this.关于软件ToolStripMenuItem.Click += new System.EventHandler(this.关于软件ToolStripMenuItem_Click);
             // 
             // exit
             // 
@@ -72,7 +72,7 @@ namespace printer
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "MainForm";
             this.Text = "主窗口";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             this.contextMenuStrip1.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -82,6 +82,6 @@ namespace printer
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem 服务管理ToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exit;
-        private System.Windows.Forms.ToolStripMenuItem ToolStripMenuItem3;
+        private System.Windows.Forms.ToolStripMenuItem 关于软件ToolStripMenuItem;
     }
 }

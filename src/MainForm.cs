@@ -13,7 +13,7 @@ namespace printer
             InitializeComponent();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         { 
              PrintService.StartListener();
         }
@@ -42,7 +42,7 @@ namespace printer
             mf.Show();  
         }
 
-        private void ToolStripMenuItem3_Click(object sender, EventArgs e)
+        private void 关于软件ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             AboutSystemForm asf = new AboutSystemForm();
             asf.ShowDialog(); 

@@ -16,7 +16,7 @@ namespace printer
 
         private void showStatus()
         {
-            this.statusLabel.Text = "服务状态：" + (PrintService.IsRuning() ? "运行中" : "已停止");
+            this.statusLabel.Text = "服务状态：" + (PrintService.IsRunning() ? "运行中" : "已停止");
             this.portLabel.Text = "服务端口：" + PrintService.GetPort();
             this.portInput.Value = PrintService.GetPort();
         }

@@ -16,12 +16,12 @@ namespace printer
             this.Document = printDocument;
         }
 
-        internal void Priview(PrintRequest printRequest, Authority authority)
+        internal void Preview(PrintRequest printRequest, Authority authority)
         {
             DocumentContent(printRequest, authority.effective);
         }
 
-        internal void ListPriview(PrintRequest printRequest, Authority authority)
+        internal void ListPreview(PrintRequest printRequest, Authority authority)
         {
             ListDocumentContent(printRequest, authority.effective);
         }

@@ -56,9 +56,9 @@ namespace printer
 
 
         /**
-        * 绘制Qrode
+        * 绘制二维码
         */
-        internal abstract void DrawQrode(string code, float ax1, float ay1, float width, float height);
+        internal abstract void DrawQrcode(string code, float ax1, float ay1, float width, float height);
 
         internal void DrawMarkElement()
         {
@@ -127,7 +127,7 @@ namespace printer
         }
 
 
-        internal void DrawQrodeElement(PElement item, Dictionary<string, string> argsdict)
+        internal void DrawQrcodeElement(PElement item, Dictionary<string, string> argsdict)
         {
             string value;
             if (PrintConstant.变量类别.Equals(item.type))
@@ -140,7 +140,7 @@ namespace printer
             }
 
 
-            DrawQrode(value, item.ax1, item.ay1, (item.ax2 - item.ax1), (item.ay2 - item.ay1));
+            DrawQrcode(value, item.ax1, item.ay1, (item.ax2 - item.ax1), (item.ay2 - item.ay1));
 
         }
 
@@ -165,14 +165,14 @@ namespace printer
 
 
 
-            this.DrawListElementBorder2(item, page);
+            this.DrawListElementBorder(item, page);
 
 
             this.DrawListContent(item, page, argsdict);
         }
 
 
-        private void DrawListElementBorder2(PElement item, int page)
+        private void DrawListElementBorder(PElement item, int page)
         {
             
             double width = item.ax2 - item.ax1;

@@ -106,7 +106,7 @@ namespace printer
         /// <param name="ay1"></param>
         /// <param name="width"></param>
         /// <param name="height"></param>
-        internal override void DrawQrode(string code, float ax1, float ay1, float width, float height)
+        internal override void DrawQrcode(string code, float ax1, float ay1, float width, float height)
         {
             // QR codes are square; a non-square width/height is fitted by the encoder then
             // stretched into the box.

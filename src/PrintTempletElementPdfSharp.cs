@@ -40,7 +40,7 @@ namespace printer
             graphics.DrawImage(graphicsG_Image, ax1, ay1, width, height);
         }
 
-        internal override void DrawQrode(string code, float ax1, float ay1, float width, float height)
+        internal override void DrawQrcode(string code, float ax1, float ay1, float width, float height)
         {
             XImage graphicsG_Image = ConverQrcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
             graphics.DrawImage(graphicsG_Image, ax1, ay1, width, height);

@@ -88,7 +88,7 @@ namespace printer
                     }
                     else if (PrintConstant.二维码元素.Equals(element.cls))
                     {
-                        pelement.DrawQrodeElement(element, argsdict);
+                        pelement.DrawQrcodeElement(element, argsdict);
                     }
                     else if (PrintConstant.条码元素.Equals(element.cls))
                     {
@@ -168,7 +168,7 @@ namespace printer
                     }
                     else if (PrintConstant.二维码元素.Equals(element.cls))
                     {
-                        pelement.DrawQrodeElement(element, argsdict);
+                        pelement.DrawQrcodeElement(element, argsdict);
                     }
                     else if (PrintConstant.条码元素.Equals(element.cls))
                     {

@@ -104,7 +104,7 @@ namespace printer
                     }
                     else if (PrintConstant.二维码元素.Equals(element.cls))
                     {
-                        pelement.DrawQrodeElement(element, argsdict);
+                        pelement.DrawQrcodeElement(element, argsdict);
                     }
                     else if (PrintConstant.条码元素.Equals(element.cls))
                     {

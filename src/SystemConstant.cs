@@ -11,7 +11,7 @@ namespace printer
         internal static string Version = "2.0.4";
         internal static string ContactQQ = "100000000";
         internal static string ContactEmail = "support@vendor.example";
-        internal static string Websit = "http://vendor.example";
+        internal static string Website = "http://vendor.example";
         /// <summary>
         /// Edition names, compared as plain strings.
         /// </summary>

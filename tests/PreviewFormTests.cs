@@ -9,7 +9,7 @@ namespace printer.Tests
         public void PreviewShowsTheFilledPages()
         {
             PreviewForm form = new PreviewForm();
-            form.Priview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
+            form.Preview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
 
             Assert.Equal(2, TestData.PreviewPages(form.Document).Length);
         }
@@ -18,7 +18,7 @@ namespace printer.Tests
         public void ListPreviewShowsEveryRecord()
         {
             PreviewForm form = new PreviewForm();
-            form.ListPriview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
+            form.ListPreview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
 
             Assert.Equal(3, TestData.PreviewPages(form.Document).Length);
         }
@@ -41,7 +41,7 @@ namespace printer.Tests
         public void EditorDocumentPreviewsItsPages()
         {
             PreviewForm form = new PreviewForm();
-            form.Priview(TestData.Request("editor", TestData.Editor, null), new Authority());
+            form.Preview(TestData.Request("editor", TestData.Editor, null), new Authority());
 
             Assert.Equal(2, TestData.PreviewPages(form.Document).Length);
             // 自定义纸张100x80mm，以百分之一英寸计
@@ -53,11 +53,11 @@ namespace printer.Tests
         public void PrintingAgainAfterPreviewRepeatsThePages()
         {
             PreviewForm print = new PreviewForm();
-            print.Priview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
+            print.Preview(TestData.Request("print", TestData.Templet, TestData.Datasource), new Authority());
             PreviewForm list = new PreviewForm();
-            list.ListPriview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
+            list.ListPreview(TestData.Request("print", TestData.Templet, TestData.DatasourceArray), new Authority());
             PreviewForm editor = new PreviewForm();
-            editor.Priview(TestData.Request("editor", TestData.Editor, null), new Authority());
+            editor.Preview(TestData.Request("editor", TestData.Editor, null), new Authority());
 
             foreach (PreviewForm form in new[] { print, list, editor })
             {

@@ -56,7 +56,7 @@ namespace printer.Tests
             mainForm.Show();
 
             Assert.True(Field<NotifyIcon>(mainForm, "notifyIcon1").Visible);
-            Assert.True(PrintService.IsRuning());
+            Assert.True(PrintService.IsRunning());
             Assert.True(Answers(PrintService.GetPort()));
         }
 
@@ -67,7 +67,7 @@ namespace printer.Tests
 
             Field<ToolStripMenuItem>(mainForm, "exit").PerformClick();
 
-            Assert.False(PrintService.IsRuning());
+            Assert.False(PrintService.IsRunning());
             Assert.False(Answers(PrintService.GetPort()));
             Assert.False(Field<NotifyIcon>(mainForm, "notifyIcon1").Visible);
         }
@@ -131,7 +131,7 @@ namespace printer.Tests
             };
             timer.Start();
 
-            Field<ToolStripMenuItem>(mainForm, "ToolStripMenuItem3").PerformClick();
+            Field<ToolStripMenuItem>(mainForm, "关于软件ToolStripMenuItem").PerformClick();
 
             Assert.Contains(SystemConstant.Version, shown);
         }
