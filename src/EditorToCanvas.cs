@@ -13,17 +13,17 @@ namespace printer
         /// 打印文档内容
         /// </summary>
         /// <param name="printDocument"></param>
-        /// <param name="temple"></param>
+        /// <param name="templet"></param>
         /// <param name="nomark">水印标识</param>
-        internal static void PrintDocumentContent(PrintDocument printDocument, EditorDocument temple, bool nomark)
+        internal static void PrintDocumentContent(PrintDocument printDocument, EditorDocument templet, bool nomark)
         {
             // 预处理纸张大小
-            PretreatmentPaper(printDocument, temple.paper);
+            PretreatmentPaper(printDocument, templet.paper);
             // Set after the paper size so orientation applies to the chosen size.
-            printDocument.DefaultPageSettings.Landscape = EditorConstant.横向打印.Equals(temple.paper.direction);
-            printDocument.DocumentName = temple.info.name;
-            printDocument.PrinterSettings.PrintFileName = temple.info.name;
-            int pageCount = temple.info.pagecount;
+            printDocument.DefaultPageSettings.Landscape = EditorConstant.横向打印.Equals(templet.paper.direction);
+            printDocument.DocumentName = templet.info.name;
+            printDocument.PrinterSettings.PrintFileName = templet.info.name;
+            int pageCount = templet.info.pagecount;
             int pageNum = 0;
             // 每次打印（预览后再打印）从第一页开始
             printDocument.BeginPrint += delegate { pageNum = 0; };
@@ -32,84 +32,84 @@ namespace printer
                 // 以英寸为单位
                 e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Display;
                 // Every page scans all elements; cost is pages × elements.
-                foreach (ExpressElement tem in temple.view)
+                foreach (ExpressElement element in templet.view)
                 {
-                    if (tem.pageNum == pageNum)
+                    if (element.pageNum == pageNum)
                     {
-                        if (EditorConstant.线条渲染.Equals(tem.cls))
+                        if (EditorConstant.线条渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX1, temple.info.canvasdpi);
-                            float ax2 = SwitchPtToInchUnit(tem.pageX2, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY1, temple.info.canvasdpi);
-                            float ay2 = SwitchPtToInchUnit(tem.pageY2, temple.info.canvasdpi);
+                            float ax1 = SwitchPtToInchUnit(element.pageX1, templet.info.canvasdpi);
+                            float ax2 = SwitchPtToInchUnit(element.pageX2, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY1, templet.info.canvasdpi);
+                            float ay2 = SwitchPtToInchUnit(element.pageY2, templet.info.canvasdpi);
                             // Template weight is tenths of the pen width in page units.
-                            float weight = tem.weight / 10;
+                            float weight = element.weight / 10;
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(tem.color), weight);
+                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(element.color), weight);
                             e.Graphics.DrawLine(pen, ax1, ay1, ax2, ay2);
                             pen.Dispose();
                         }
-                        else if (EditorConstant.矩形框渲染.Equals(tem.cls))
+                        else if (EditorConstant.矩形框渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY, temple.info.canvasdpi);
-                            float width = SwitchPtToInchUnit(tem.width, temple.info.canvasdpi);
-                            float height = SwitchPtToInchUnit(tem.height, temple.info.canvasdpi);
-                            float weight = tem.weight / 10;
+                            float ax1 = SwitchPtToInchUnit(element.pageX, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY, templet.info.canvasdpi);
+                            float width = SwitchPtToInchUnit(element.width, templet.info.canvasdpi);
+                            float height = SwitchPtToInchUnit(element.height, templet.info.canvasdpi);
+                            float weight = element.weight / 10;
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(tem.color), weight);
+                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(element.color), weight);
                             e.Graphics.DrawRectangles(pen, new RectangleF[] {new RectangleF(ax1, ay1, width, height) });
                             pen.Dispose();
                         }
-                        else if (EditorConstant.椭圆框渲染.Equals(tem.cls))
+                        else if (EditorConstant.椭圆框渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY, temple.info.canvasdpi);
-                            float width = SwitchPtToInchUnit(tem.width, temple.info.canvasdpi);
-                            float height = SwitchPtToInchUnit(tem.height, temple.info.canvasdpi);
-                            float weight = tem.weight / 10;
+                            float ax1 = SwitchPtToInchUnit(element.pageX, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY, templet.info.canvasdpi);
+                            float width = SwitchPtToInchUnit(element.width, templet.info.canvasdpi);
+                            float height = SwitchPtToInchUnit(element.height, templet.info.canvasdpi);
+                            float weight = element.weight / 10;
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(tem.color), weight);
+                            Pen pen = new Pen(System.Drawing.ColorTranslator.FromHtml(element.color), weight);
                             // pageX/pageY are the centre and width/height radii, so the box is
                             // twice each: radius 10 at centre 50 spans 40..60.
                             e.Graphics.DrawEllipse(pen, new RectangleF(ax1 - width, ay1 - height, width * 2, height * 2));
                             pen.Dispose();
                         }
-                        else if (EditorConstant.椭圆渲染.Equals(tem.cls))
+                        else if (EditorConstant.椭圆渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY, temple.info.canvasdpi);
-                            float width = SwitchPtToInchUnit(tem.width, temple.info.canvasdpi);
-                            float height = SwitchPtToInchUnit(tem.height, temple.info.canvasdpi);
+                            float ax1 = SwitchPtToInchUnit(element.pageX, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY, templet.info.canvasdpi);
+                            float width = SwitchPtToInchUnit(element.width, templet.info.canvasdpi);
+                            float height = SwitchPtToInchUnit(element.height, templet.info.canvasdpi);
                             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                            SolidBrush pen = new SolidBrush(System.Drawing.ColorTranslator.FromHtml(tem.color));
-                            e.Graphics.FillEllipse(pen, new RectangleF(ax1 - width, ay1 - height, width * 2, height * 2));
-                            pen.Dispose();
+                            SolidBrush brush = new SolidBrush(System.Drawing.ColorTranslator.FromHtml(element.color));
+                            e.Graphics.FillEllipse(brush, new RectangleF(ax1 - width, ay1 - height, width * 2, height * 2));
+                            brush.Dispose();
                         }
-                        else if (EditorConstant.文本渲染.Equals(tem.cls))
+                        else if (EditorConstant.文本渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY, temple.info.canvasdpi);
+                            float ax1 = SwitchPtToInchUnit(element.pageX, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY, templet.info.canvasdpi);
                             // Font size in points: 160 → 16 → 12pt.
-                            float size = SwitchPointUnit(tem.size);
+                            float size = SwitchPointUnit(element.size);
                             // Shifts up by the point size as if it were in page units,
                             // approximating the template's baseline position.
                             ay1 = ay1 - size;
-                            FontStyle style = ConverFontStyle(tem.bold, tem.italic);
-                            SolidBrush brush = new SolidBrush(System.Drawing.ColorTranslator.FromHtml(tem.color));
-                            Font font = new Font(tem.font, size, style);        //字体属性和大小的创建
+                            FontStyle style = ConverFontStyle(element.bold, element.italic);
+                            SolidBrush brush = new SolidBrush(System.Drawing.ColorTranslator.FromHtml(element.color));
+                            Font font = new Font(element.font, size, style);        //字体属性和大小的创建
                             PointF point = new PointF(ax1, ay1);
-                            e.Graphics.DrawString(tem.code, font, brush, point);
+                            e.Graphics.DrawString(element.code, font, brush, point);
                             brush.Dispose();
                             font.Dispose();
                         }
-                        else if (EditorConstant.图片渲染.Equals(tem.cls))
+                        else if (EditorConstant.图片渲染.Equals(element.cls))
                         {
-                            float ax1 = SwitchPtToInchUnit(tem.pageX, temple.info.canvasdpi);
-                            float ay1 = SwitchPtToInchUnit(tem.pageY, temple.info.canvasdpi);
-                            float width = SwitchPtToInchUnit(tem.width, temple.info.canvasdpi);
-                            float height = SwitchPtToInchUnit(tem.height, temple.info.canvasdpi);
-                            Image image = ConverBase64Image(tem.code);
+                            float ax1 = SwitchPtToInchUnit(element.pageX, templet.info.canvasdpi);
+                            float ay1 = SwitchPtToInchUnit(element.pageY, templet.info.canvasdpi);
+                            float width = SwitchPtToInchUnit(element.width, templet.info.canvasdpi);
+                            float height = SwitchPtToInchUnit(element.height, templet.info.canvasdpi);
+                            Image image = ConverBase64Image(element.code);
                             // Image is decoded for every page it appears on.
                             e.Graphics.DrawImage(image, ax1, ay1, width, height);
                             image.Dispose();
@@ -215,11 +215,11 @@ namespace printer
             // Strips a data-URI prefix like "data:image/png;base64," so plain base64 and data URIs
             // both decode.
             Regex regex = new Regex("^[\\w/\\:.-]+;base64,");
-            byte[] bytd = Convert.FromBase64String(regex.Replace(base64, string.Empty));
-            MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length);
+            byte[] bytes = Convert.FromBase64String(regex.Replace(base64, string.Empty));
+            MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length);
             // Overwrites the same bytes at position 0, leaving position at the end; FromStream
             // reads from the stream's data regardless.
-            ms.Write(bytd, 0, bytd.Length);
+            ms.Write(bytes, 0, bytes.Length);
             // GDI+ needs the stream kept open for the image's lifetime, so it is not closed
             // here; disposing the image is enough.
             return Image.FromStream(ms, true);

@@ -251,10 +251,10 @@ namespace printer
             // Same prefix stripping as in EditorToCanvas: "data:image/png;base64," is removed
             // before decoding.
             Regex regex = new Regex("^[\\w/\\:.-]+;base64,");
-            byte[] bytd = Convert.FromBase64String(regex.Replace(base64, string.Empty));
+            byte[] bytes = Convert.FromBase64String(regex.Replace(base64, string.Empty));
             // 图片在整个生命周期内都要读取这个流，所以不关闭它，释放图片即可
-            MemoryStream ms = new MemoryStream(bytd, 0, bytd.Length);
-            ms.Write(bytd, 0, bytd.Length);
+            MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length);
+            ms.Write(bytes, 0, bytes.Length);
             return System.Drawing.Image.FromStream(ms, true);
         }
         /// <summary>

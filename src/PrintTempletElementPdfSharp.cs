@@ -30,35 +30,35 @@ namespace printer
         }
         internal override void DrawImage(string code, float ax1, float ay1, float width, float height)
         {
-            XImage graphicsG_Image = ConverBase64Image(code);
-            graphics.DrawImage(graphicsG_Image, ax1, ay1, width, height);
+            XImage image = ConverBase64Image(code);
+            graphics.DrawImage(image, ax1, ay1, width, height);
 
         }
         internal override void DrawBarcode(string code, float ax1, float ay1, float width, float height)
         {
-            XImage graphicsG_Image = ConverbarcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
-            graphics.DrawImage(graphicsG_Image, ax1, ay1, width, height);
+            XImage image = ConverbarcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
+            graphics.DrawImage(image, ax1, ay1, width, height);
         }
 
         internal override void DrawQrcode(string code, float ax1, float ay1, float width, float height)
         {
-            XImage graphicsG_Image = ConverQrcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
-            graphics.DrawImage(graphicsG_Image, ax1, ay1, width, height);
+            XImage image = ConverQrcodeImage(code, Convert.ToInt32(width), Convert.ToInt32(height));
+            graphics.DrawImage(image, ax1, ay1, width, height);
         }
         internal override void DrawString(string text, float ax1, float ay1, float width, float height, string font,float size, bool bold, bool italic,string color, string align, string vertical)
         {
-            XSolidBrush blackBrush = new XSolidBrush(XColor.FromArgb(System.Drawing.ColorTranslator.FromHtml(color).ToArgb()));
+            XSolidBrush brush = new XSolidBrush(XColor.FromArgb(System.Drawing.ColorTranslator.FromHtml(color).ToArgb()));
             XRect xrect = new XRect(ax1, ay1, width, height);
             var xfont = new XFont(font, size, ConverXFontStyle(bold, italic)); 
             XStringFormat xstringFormat = ConverStringFormat(align, vertical);
-            graphics.DrawString(text, xfont, blackBrush, xrect, xstringFormat); 
+            graphics.DrawString(text, xfont, brush, xrect, xstringFormat); 
         }
          
         internal override void DrawString(string text, float ax1, float ay1, string font , float size, string color)
         {
-            XSolidBrush blackBrush = new XSolidBrush(XColor.FromArgb(System.Drawing.ColorTranslator.FromHtml(color).ToArgb()));
+            XSolidBrush brush = new XSolidBrush(XColor.FromArgb(System.Drawing.ColorTranslator.FromHtml(color).ToArgb()));
             var xfont = new XFont(font, size);
-            graphics.DrawString(text, xfont, blackBrush, ax1 + 10, ay1 + 10);
+            graphics.DrawString(text, xfont, brush, ax1 + 10, ay1 + 10);
         }
 
         private XFontStyleEx ConverXFontStyle(bool bold, bool italic)

@@ -13,13 +13,13 @@ namespace printer
     {
         #region 打印上下文函数
 
-        internal static int ListPrintDocumentContent(PrintDocument printDocument, PrintTemplet temple, Dictionary<string, string>[] datasource, bool nomark)
+        internal static int ListPrintDocumentContent(PrintDocument printDocument, PrintTemplet templet, Dictionary<string, string>[] datasource, bool nomark)
         {
             Console.WriteLine(string.Format("nomark:{0}", nomark));
             int totalpage = 0;
             for(int i = 0; i < datasource.Length; i++)
             {
-                int pageCount = PrintTempletDocument.PretreatmentPageElement(temple, datasource[i]);
+                int pageCount = PrintTempletDocument.PretreatmentPageElement(templet, datasource[i]);
                 // Each record keeps its own page count under a reserved key, because the PrintPage
                 // handler runs later and needs it per record. Add throws if the record already
                 // holds that key, so a record cannot be passed through here twice.
@@ -34,26 +34,26 @@ namespace printer
             PaperSize pageSize = new PaperSize("Custom Size", 0, 0);
             // Template sizes are in millimetres. PaperSize wants hundredths of an inch, so a 210
             // mm width becomes 210 * 0.03937 * 100 ≈ 827.
-            pageSize.Width = switchInchUnit(temple.width);
-            pageSize.Height = switchInchUnit(temple.height);
+            pageSize.Width = switchInchUnit(templet.width);
+            pageSize.Height = switchInchUnit(templet.height);
             printDocument.DefaultPageSettings.PaperSize = pageSize;
-            printDocument.DefaultPageSettings.Landscape = PrintConstant.横向打印.Equals(temple.direction) ? true : false;
-            printDocument.DocumentName = temple.name;
-            printDocument.PrinterSettings.PrintFileName = temple.name;
-            if (PrintDevice.FindPrinter(temple.printerName))
+            printDocument.DefaultPageSettings.Landscape = PrintConstant.横向打印.Equals(templet.direction) ? true : false;
+            printDocument.DocumentName = templet.name;
+            printDocument.PrinterSettings.PrintFileName = templet.name;
+            if (PrintDevice.FindPrinter(templet.printerName))
             {
-                printDocument.PrinterSettings.PrinterName = temple.printerName;
+                printDocument.PrinterSettings.PrinterName = templet.printerName;
             }
             // This rewrites element coordinates in place, so it must run exactly once per
             // template. A second call would scale every value again.
-            PretreatmentUnitElement(temple);
+            PretreatmentUnitElement(templet);
             printDocument.PrintPage += delegate (object sender, PrintPageEventArgs e)
 			{
                 // The page count stored for this record in the first pass decides when the shared
                 // counters move on to the next record.
                 int pageCount = Convert.ToInt32(datasource[listIndex]["_peach_gloat_pagecount"]);
                 // 列表绑定当前记录的数据
-                foreach (PElement element in temple.children)
+                foreach (PElement element in templet.children)
                 {
                     if (PrintConstant.列表元素.Equals(element.cls) && !string.IsNullOrEmpty(element.rowdata))
                     {
@@ -62,7 +62,7 @@ namespace printer
                 }
                 // The argument dictionary is rebuilt on every page, because each page can belong
                 // to a different record with its own page count.
-                Dictionary<string, string> argsdict = PrintTempletDocument.PretreatmentArgsElement(temple, datasource[listIndex], pageCount, listPageNum);
+                Dictionary<string, string> argsdict = PrintTempletDocument.PretreatmentArgsElement(templet, datasource[listIndex], pageCount, listPageNum);
                 // Remove then Add replaces any earlier value, because Add alone throws on a
                 // duplicate key.
                 argsdict.Remove("pagenum");
@@ -72,7 +72,7 @@ namespace printer
                 e.Graphics.PageUnit = GraphicsUnit.Display;
                 PrintTempletElementCanvas pelement = new PrintTempletElementCanvas();
                 pelement.graphics = e.Graphics;
-                foreach (PElement element in temple.children)
+                foreach (PElement element in templet.children)
                 {
                     if (PrintConstant.线性元素.Equals(element.cls))
                     {
@@ -122,28 +122,28 @@ namespace printer
         /// <summary>
         /// 打印文本
         /// </summary>
-        internal static int PrintDocumentContent(PrintDocument printDocument, PrintTemplet temple, Dictionary<string, string> datasource, bool nomark)
+        internal static int PrintDocumentContent(PrintDocument printDocument, PrintTemplet templet, Dictionary<string, string> datasource, bool nomark)
         {
             Console.WriteLine(string.Format("nomark:{0}", nomark));
             // Runs before the unit conversion, so the page count is worked out from values that
             // are still in millimetres.
-            int pageCount = PrintTempletDocument.PretreatmentPageElement(temple, datasource);
+            int pageCount = PrintTempletDocument.PretreatmentPageElement(templet, datasource);
             int pageNum = 1;
             PaperSize pageSize = new PaperSize("Custom Size", 0, 0);
-            pageSize.Width = switchInchUnit(temple.width);
-            pageSize.Height = switchInchUnit(temple.height);
+            pageSize.Width = switchInchUnit(templet.width);
+            pageSize.Height = switchInchUnit(templet.height);
             printDocument.DefaultPageSettings.PaperSize = pageSize;
-            printDocument.DefaultPageSettings.Landscape = PrintConstant.横向打印.Equals(temple.direction) ? true : false;
-            printDocument.DocumentName = temple.name;
-            printDocument.PrinterSettings.PrintFileName = temple.name;
-            if (PrintDevice.FindPrinter(temple.printerName))
+            printDocument.DefaultPageSettings.Landscape = PrintConstant.横向打印.Equals(templet.direction) ? true : false;
+            printDocument.DocumentName = templet.name;
+            printDocument.PrinterSettings.PrintFileName = templet.name;
+            if (PrintDevice.FindPrinter(templet.printerName))
             {
-                printDocument.PrinterSettings.PrinterName = temple.printerName;
+                printDocument.PrinterSettings.PrinterName = templet.printerName;
             }
-            PretreatmentUnitElement(temple);
+            PretreatmentUnitElement(templet);
             // Built once with pageNum 1. Only the "pagenum" entry changes from page to page
             // afterwards.
-            Dictionary<string,string> argsdict = PrintTempletDocument.PretreatmentArgsElement(temple, datasource, pageCount, pageNum);
+            Dictionary<string,string> argsdict = PrintTempletDocument.PretreatmentArgsElement(templet, datasource, pageCount, pageNum);
             printDocument.BeginPrint += delegate { pageNum = 1; };
             printDocument.PrintPage += delegate (object sender, PrintPageEventArgs e)
             {
@@ -152,7 +152,7 @@ namespace printer
                 e.Graphics.PageUnit = GraphicsUnit.Display;
                 PrintTempletElementCanvas pelement = new PrintTempletElementCanvas();
                 pelement.graphics = e.Graphics;
-                foreach (PElement element in temple.children)
+                foreach (PElement element in templet.children)
                 {
                     if (PrintConstant.线性元素.Equals(element.cls))
                     {

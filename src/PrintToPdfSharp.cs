@@ -53,15 +53,15 @@ namespace printer
         /// <summary>
         /// 打印文本
         /// </summary>
-        private static void PrintPDFDocumentContent(PrintTemplet temple, Dictionary<string, string> datasource, bool nomark)
+        private static void PrintPDFDocumentContent(PrintTemplet templet, Dictionary<string, string> datasource, bool nomark)
         {
             System.Console.WriteLine(string.Format("nomark:{0}", nomark));
             PdfDocument printDocument = new PdfDocument();
-            printDocument.Info.Title = temple.name;
-            int pageCount = PrintTempletDocument.PretreatmentPageElement(temple, datasource);
+            printDocument.Info.Title = templet.name;
+            int pageCount = PrintTempletDocument.PretreatmentPageElement(templet, datasource);
             int pageNum = 1;
-            PretreatmentUnitElement(temple);
-            Dictionary<string, string> argsdict = PrintTempletDocument.PretreatmentArgsElement(temple, datasource, pageCount, pageNum);
+            PretreatmentUnitElement(templet);
+            Dictionary<string, string> argsdict = PrintTempletDocument.PretreatmentArgsElement(templet, datasource, pageCount, pageNum);
             // A page count of 0 produces a document with no pages, and Save then fails for an
             // empty document.
             for(int i = 0; i < pageCount; i ++)
@@ -69,26 +69,26 @@ namespace printer
                 PdfPage page = printDocument.AddPage();
                 argsdict.Remove("pagenum");
                 argsdict.Add("pagenum", pageNum.ToString());
-                if (PrintConstant.横向打印.Equals(temple.direction))
+                if (PrintConstant.横向打印.Equals(templet.direction))
                 {
                     page.Orientation = PdfSharp.PageOrientation.Landscape;
                     // In landscape, the millimetre width and height are swapped in addition to
                     // setting the orientation.
-                    page.Width = XUnit.FromMillimeter(temple.height);
-                    page.Height = XUnit.FromMillimeter(temple.width);
+                    page.Width = XUnit.FromMillimeter(templet.height);
+                    page.Height = XUnit.FromMillimeter(templet.width);
                 }
                 else
                 {
                     page.Orientation = PdfSharp.PageOrientation.Portrait;
-                    page.Width = XUnit.FromMillimeter(temple.width);
-                    page.Height = XUnit.FromMillimeter(temple.height);
+                    page.Width = XUnit.FromMillimeter(templet.width);
+                    page.Height = XUnit.FromMillimeter(templet.height);
                 }
                 // Page size and orientation must be set before this call, because the graphics are
                 // fixed to the page as it is at that moment.
                 XGraphics graphics = XGraphics.FromPdfPage(page);
                 PrintTempletElementPdfSharp pelement = new PrintTempletElementPdfSharp();
                 pelement.graphics = graphics;
-                foreach (PElement element in temple.children)
+                foreach (PElement element in templet.children)
                 {
                     if (PrintConstant.线性元素.Equals(element.cls))
                     {
