@@ -43,14 +43,14 @@ namespace printer
             JObject paper = (JObject)json["paper"];
             PaperProperty editorPaper = new PaperProperty();
             editorPaper.type = getStringValue(paper, "type", "custom");
-            editorPaper.width = getFloatValue(paper, "width", (float)0.00);
-            editorPaper.height = getFloatValue(paper, "height", (float)0.00);
-            editorPaper.top = getFloatValue(paper, "top", (float)0.00);
-            editorPaper.left = getFloatValue(paper, "left", (float)0.00);
-            editorPaper.right = getFloatValue(paper, "right", (float)0.00);
-            editorPaper.bottom = getFloatValue(paper, "bottom", (float)0.00);
-            editorPaper.headerTop = getFloatValue(paper, "headerTop", (float)0.00);
-            editorPaper.footerBottom = getFloatValue(paper, "footerBottom", (float)0.00);
+            editorPaper.width = getFloatValue(paper, "width", 0f);
+            editorPaper.height = getFloatValue(paper, "height", 0f);
+            editorPaper.top = getFloatValue(paper, "top", 0f);
+            editorPaper.left = getFloatValue(paper, "left", 0f);
+            editorPaper.right = getFloatValue(paper, "right", 0f);
+            editorPaper.bottom = getFloatValue(paper, "bottom", 0f);
+            editorPaper.headerTop = getFloatValue(paper, "headerTop", 0f);
+            editorPaper.footerBottom = getFloatValue(paper, "footerBottom", 0f);
             editorPaper.direction = getStringValue(paper, "direction", EditorConstant.纵向打印);
             return editorPaper;
         }
@@ -87,16 +87,16 @@ namespace printer
                 ExpressElement editorView = new ExpressElement();
                 editorView.cls = getStringValue(item, "cls", "");
                 editorView.pageNum = getIntValue(item, "pageNum", 0);
-                editorView.pageX = getFloatValue(item, "pageX", (float)0.00);
-                editorView.pageY = getFloatValue(item, "pageY", (float)0.00);
-                editorView.pageX1 = getFloatValue(item, "pageX1", (float)0.00);
-                editorView.pageY1 = getFloatValue(item, "pageY1", (float)0.00);
-                editorView.pageX2 = getFloatValue(item, "pageX2", (float)0.00);
-                editorView.pageY2 = getFloatValue(item, "pageY2", (float)0.00);
+                editorView.pageX = getFloatValue(item, "pageX", 0f);
+                editorView.pageY = getFloatValue(item, "pageY", 0f);
+                editorView.pageX1 = getFloatValue(item, "pageX1", 0f);
+                editorView.pageY1 = getFloatValue(item, "pageY1", 0f);
+                editorView.pageX2 = getFloatValue(item, "pageX2", 0f);
+                editorView.pageY2 = getFloatValue(item, "pageY2", 0f);
                 editorView.color = getStringValue(item, "color", "#000000");
-                editorView.width = getFloatValue(item, "width", (float)0.00);
-                editorView.height = getFloatValue(item, "height", (float)0.00);
-                editorView.weight = getFloatValue(item, "weight", (float)0.00);
+                editorView.width = getFloatValue(item, "width", 0f);
+                editorView.height = getFloatValue(item, "height", 0f);
+                editorView.weight = getFloatValue(item, "weight", 0f);
                 editorView.code = getStringValue(item, "code", "");
                 // Read as an int, so a fractional size such as 10.5 fails and becomes 160.
                 editorView.size = getIntValue(item, "size", 160);

@@ -31,7 +31,7 @@ namespace printer
             template.width = getIntValue(body, "width", 0);
             template.height = getIntValue(body, "height", 0);
             template.name = getStringValue(body, "name", "新建文档");
-            template.direction = getStringValue(body, "direction", "0");
+            template.direction = getStringValue(body, "direction", PrintConstant.纵向打印);
             template.printerName = getStringValue(body, "printerName", "");
             template.version = getIntValue(body, "version", 0);
             template.children = getChildren(body);
@@ -142,7 +142,7 @@ namespace printer
         {
             // JObject.FromObject throws on a token that is not an object, which the caller's catch
             // then reports as a template error.
-            if (((JObject)JObject.FromObject(json)).ContainsKey("cols"))
+            if (JObject.FromObject(json).ContainsKey("cols"))
             {
                 List<JToken> array = json["cols"].ToList();
                 List<PListElementCol> elements = new List<PListElementCol>();
@@ -162,7 +162,7 @@ namespace printer
         /// <returns></returns>
         private static Dictionary<string, string>[] getListRows(JToken json)
         {
-            if (((JObject)JObject.FromObject(json)).ContainsKey("rows"))
+            if (JObject.FromObject(json).ContainsKey("rows"))
             {
                 List<JToken> array = json["rows"].ToList();
                 List<Dictionary<string, string>> elements = new List<Dictionary<string, string>>();
@@ -209,9 +209,9 @@ namespace printer
                 // 字体
                 font = getStringValue(JObject.FromObject(item), "font", "SimSun"),
                 // 横向排列方式
-                align = getStringValue(JObject.FromObject(item), "align", "left"),
+                align = getStringValue(JObject.FromObject(item), "align", PrintConstant.水平靠左),
                 // 纵向排列方式
-                vertical = getStringValue(JObject.FromObject(item), "vertical", "middle"),
+                vertical = getStringValue(JObject.FromObject(item), "vertical", PrintConstant.垂直居中),
                 // 斜体
                 italic = getBooleanValue(JObject.FromObject(item), "italic", false),
                 // 粗体
@@ -270,14 +270,14 @@ namespace printer
             {
                 field = getStringValue(JObject.FromObject(item), "field", "0"),
                 title = getStringValue(JObject.FromObject(item), "title", ""),
-                display = getStringValue(JObject.FromObject(item), "display", "text"),//text barcode qrcode
+                display = getStringValue(JObject.FromObject(item), "display", PrintConstant.文本单元格),//text barcode qrcode
                 font = getStringValue(JObject.FromObject(item), "font", "SimSun"),
                 color = getStringValue(JObject.FromObject(item), "color", "#000000"),
                 size = getIntValue(JObject.FromObject(item), "size", 12),
                 bold = getBooleanValue(JObject.FromObject(item), "bold", false),
                 italic = getBooleanValue(JObject.FromObject(item), "italic", false),
-                align = getStringValue(JObject.FromObject(item), "align", "left"),
-                vertical = getStringValue(JObject.FromObject(item), "vertical", "middle"),
+                align = getStringValue(JObject.FromObject(item), "align", PrintConstant.水平靠左),
+                vertical = getStringValue(JObject.FromObject(item), "vertical", PrintConstant.垂直居中),
                 width = getFloatValue(JObject.FromObject(item), "width", 20),
                 padding = getFloatValue(JObject.FromObject(item), "padding", 1),
                 footerText = getStringValue(JObject.FromObject(item), "footerText", ""),

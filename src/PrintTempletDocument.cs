@@ -30,7 +30,7 @@ namespace printer
             for (int i = 0; i < printTemplate.children.Length; i++)
             {
                 PElement element = printTemplate.children[i];
-                if ("list".Equals(element.cls))
+                if (PrintConstant.列表元素.Equals(element.cls))
                 {
                     //绑定列表数据
                     if (!string.IsNullOrEmpty(element.rowdata))
@@ -46,7 +46,7 @@ namespace printer
                     }
                     // In fit mode one page holds all rows, so the page row count equals the row
                     // count.
-                    element.pageRowCount = Convert.ToInt32(element.rows.Length);
+                    element.pageRowCount = element.rows.Length;
                     // Grow the list to hold every row: new height is title + footer +
                     // rows*rowHeight. Example: ay1=100, ay2=200, title 20, no footer gives
                     // distance 80; 5 rows of 30 make the list 170 high (ay2=270), and 70 is added
@@ -70,7 +70,7 @@ namespace printer
             for (int i = 0; i < printTemplate.children.Length; i++)
             {
                 PElement element = printTemplate.children[i];
-                if ("list".Equals(element.cls))
+                if (PrintConstant.列表元素.Equals(element.cls))
                 {
                     //绑定列表数据
                     if (!string.IsNullOrEmpty(element.rowdata))
@@ -124,7 +124,7 @@ namespace printer
             for (int i = 0; i < templet.children.Length; i++)
             {
                 PElement element = templet.children[i];
-                if (element.cls.Equals("list")) 
+                if (element.cls.Equals(PrintConstant.列表元素)) 
                 {
                     // Totals are rebuilt on each call, so repeated calls for each page do not keep
                     // adding to old sums.
@@ -141,11 +141,11 @@ namespace printer
             {
                 string key = match.Groups[1].Value;
                 if(args.TryGetValue(key, out string value)){
-                    return value.ToString();
+                    return value;
                 }
                 // Unknown placeholders are left as written so later passes or the printed text
                 // still show them.
-                return '{' + key.ToString()+'}';
+                return '{' + key+'}';
             });
         }
         internal static string ReplaceArgs(string str, Dictionary<string, decimal> args)

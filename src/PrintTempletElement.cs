@@ -65,7 +65,7 @@ namespace printer
 
 
             // peach-printer提供技术支持
-            DrawString("peach-printer打印控件提供支持", 0, 0, "simsun",9, "#9C9C9C");
+            DrawString("peach-printer打印控件提供支持", 0, 0, "simsun",9, EditorConstant.授权水印颜色);
 
         }
 
@@ -175,7 +175,6 @@ namespace printer
         private void DrawListElementBorder(PElement item, int page)
         {
             
-            double width = item.ax2 - item.ax1;
             float height = item.ay2 - item.ay1;
 
             float offsetY = 0;

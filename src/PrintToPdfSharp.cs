@@ -26,8 +26,6 @@ namespace printer
             string type = printRequest.type;
             string template = printRequest.template;
             string datasource = printRequest.datasource;
-            string license = printRequest.license;
-            string origin = printRequest.origin;
             if (string.IsNullOrEmpty(template))
             {
                 throw new PrintException("空模版");
